@@ -75,7 +75,7 @@ namespace Ixlelin.UserPanel
                     _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "REASN_CODE";
 
                     _UID02138AV.ZZPanels["UID02138A", "lookup"] = _UID02138AV.ZZLookup;
-                    _UID02138AV.ZZPanels["UID02138A", "column"] = _UID02138AV.ZZLookup;
+                    _UID02138AV.ZZPanels["UID02138A", "column"] = _UID02138AV.ZZWebOption;
                 }
             }
             else if (cDefined_Code == "PICKUP")

@@ -250,17 +250,17 @@ namespace Ixlelin.UserPanel
             foreach (VContexts item in objCDF.ZZCDFS)
             {
                 Ixlelin.Framework.Business.AComponent c;
-                // Date custom fields are chosen by CDF_TP_CODE. Check box, float and text are
-                // chosen by CDF_CODE, and any other value falls back to a text box.
+                // Date, check box and float custom fields are chosen by CDF_TP_CODE, and any
+                // other value falls back to a text box.
                 if (item.getValue("CDF_TP_CODE") == "D")
                 {
                     c = new WebDateBox();
                 }
-                else if (item.getValue("CDF_CODE") == "L")
+                else if (item.getValue("CDF_TP_CODE") == "L")
                 {
                     c = new WebCheckBox();
                 }
-                else if (item.getValue("CDF_CODE") == "N")
+                else if (item.getValue("CDF_TP_CODE") == "N")
                 {
                     c = new WebFloatBox();
                 }
