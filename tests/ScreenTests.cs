@@ -141,7 +141,7 @@ public class ScreenTests
     {
         Reasons("R01");
         string html = Admin("ZZEventArgs=SAVE", "ZZEventStatus=VIEW", "ZZVIEW_STATUS_CODE=UPDATE", "Txt_REASNTM_REASN_CODE=R01", "Txt_REASNTM_REASN_NAME01=Damaged");
-        Assert.Equal("Damaged|ADMIN", Sql("SELECT REASN_NAME01 || '|' || ZCHG_USER FROM REASNTM WHERE ZCHG_DATE IS NOT NULL"));
+        Assert.Equal("Damaged|ADMIN|" + DateTime.Now.ToString("yyyy-MM-dd"), Sql("SELECT REASN_NAME01 || '|' || ZCHG_USER || '|' || date(ZCHG_DATE) FROM REASNTM"));
         Assert.Equal("Damaged", Field(html, "Txt_REASNTM_REASN_NAME01"));
         Assert.Equal("VIEW", Field(html, "ZZVIEW_STATUS_CODE"));
     }
