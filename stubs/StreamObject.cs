@@ -571,14 +571,12 @@ namespace Dot.StreamObject
 
         public object this[string name]
         {
-            get { object value; return _Row.TryGetValue(name, out value) ? value : null; }
             set { _Row[name] = value; }
         }
 
         public string PK_DATA
         {
-            get { return Convert.ToString(this["PK_DATA"]); }
-            set { this["PK_DATA"] = value; }
+            set { _Row["PK_DATA"] = value; }
         }
 
         public void Update()
