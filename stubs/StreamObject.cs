@@ -398,16 +398,7 @@ namespace Dot.StreamObject
 
         internal string Where(EntityMap map, List<object> values)
         {
-            List<string> parts = new List<string>();
-            foreach (Condition condition in _Conditions)
-            {
-                string sql = condition.Sql(map, values);
-                if (sql != "")
-                {
-                    parts.Add(sql);
-                }
-            }
-            return string.Join(" AND ", parts);
+            return string.Join(" AND ", Condition.Sql(_Conditions, map, values));
         }
 
         internal string Order(EntityMap map)
@@ -476,20 +467,27 @@ namespace Dot.StreamObject
                     parts.Add(column + " " + term.Item2 + " @p" + (values.Count - 1));
                 }
             }
-            List<string> groups = new List<string>();
-            foreach (Condition group in _Groups)
-            {
-                string sql = group.Sql(map, values);
-                if (sql != "")
-                {
-                    groups.Add(sql);
-                }
-            }
+            List<string> groups = Sql(_Groups, map, values);
             if (groups.Count > 0)
             {
                 parts.Add("(" + string.Join(" OR ", groups) + ")");
             }
             return parts.Count == 0 ? "" : "(" + string.Join(" AND ", parts) + ")";
+        }
+
+        // The SQL of each condition that adds something.
+        internal static List<string> Sql(List<Condition> conditions, EntityMap map, List<object> values)
+        {
+            List<string> parts = new List<string>();
+            foreach (Condition condition in conditions)
+            {
+                string sql = condition.Sql(map, values);
+                if (sql != "")
+                {
+                    parts.Add(sql);
+                }
+            }
+            return parts;
         }
     }
 
