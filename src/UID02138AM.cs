@@ -144,7 +144,7 @@ namespace Ixlelin.UserPanel {
 
       QueryRows _QueryRows = new QueryRows(Trans);
       _QueryRows.CommandText = _Lite.SQLStatement;
-      _QueryRows.Top = 10;
+      _QueryRows.Top = objEventArgs.Top + 1;
       _QueryRows.Open();
 
       Wxf _Wxf = new Wxf();
@@ -315,7 +315,6 @@ namespace Ixlelin.UserPanel {
       }
       else {
         Ixlelin.Entity.REASNTMEntity _Entity0 = (Ixlelin.Entity.REASNTMEntity)_Entities[0];
-        Dot.StreamObject.ZZTrace.IXLELIN_DEBUG_LOG = true;
 
         _Entity.REASN_CODE = _Entity0.REASN_CODE;
         _Entity.REASN_NAME01 = _Entity0.REASN_NAME01;

@@ -275,7 +275,7 @@ namespace Ixlelin.UserPanel
                 // Close in finally.
                 try
                 {
-                    Trans.RollBack();
+                    Trans?.RollBack();
                 }
                 catch (Exception err)
                 {
@@ -287,7 +287,7 @@ namespace Ixlelin.UserPanel
                 ZZTrace.Error(ZFILE_NAME, err);
                 try
                 {
-                    Trans.RollBack();
+                    Trans?.RollBack();
                 }
                 catch (Exception)
                 {
@@ -295,7 +295,7 @@ namespace Ixlelin.UserPanel
             }
             finally
             {
-                Trans.Close();
+                Trans?.Close();
                 ZZTrace.Debug(ZFILE_NAME, "Finally");
             }
         }

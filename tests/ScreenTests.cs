@@ -270,6 +270,8 @@ public class ScreenTests
         args.Data["T2"] = "REASN_CODE";
         args.Data["V2"] = "C";
         Wxf found = model.Search(args, new UID02138AE()).Wxf;
+        Reasons(Enumerable.Range(10, 10).Select(i => "D" + i).ToArray());
+        Assert.Equal(13, model.Search(new XEventArgs { Top = 20 }, new UID02138AE()).Wxf.Rows.Count);
         trans.Close();
         Assert.Equal(ZZGeneral.Base64Encoder("REASN_CODE=C01"), Assert.Single(found.Rows)["PK_DATA"]);
     }
