@@ -50,14 +50,9 @@ namespace Dot.StreamObject
 
     public static class ZZTrace
     {
-        public static bool IXLELIN_DEBUG_LOG { get; set; }
-
+        // Debug tracing is off in the stand-in.
         public static void Debug(string file, string message, params object[] args)
         {
-            if (IXLELIN_DEBUG_LOG)
-            {
-                Console.Error.WriteLine("DEBUG " + file + " " + message);
-            }
         }
 
         public static void Error(string file, object error)
