@@ -154,8 +154,8 @@ namespace Ixlelin.UserPanel {
       }
       _Wxf.XDeclareFinal();
 
-      ZZCOLUMN _Default = new ZZCOLUMN();
-      _Default.Trans = Trans;
+      ZZCOLUMN _Column = new ZZCOLUMN();
+      _Column.Trans = Trans;
       while(!_QueryRows.EOF) {
         String _PK_DATA = "";
         _Wxf.AddNew();
@@ -165,8 +165,8 @@ namespace Ixlelin.UserPanel {
 
           _Wxf[_AttributeMapping.Name] = _Temp;
 
-          _Default.getDefault(_AttributeMapping.TableName, _AttributeMapping.ColumnName);
-          if (_Default.PK_COLUMN_BIT) {
+          _Column.getDefault(_AttributeMapping.TableName, _AttributeMapping.ColumnName);
+          if (_Column.PK_COLUMN_BIT) {
             if (_PK_DATA != "") {
               _PK_DATA += "|";
             }
@@ -257,8 +257,8 @@ namespace Ixlelin.UserPanel {
           for (int i = 0; i < _LOOKUP_COLUMN_NAMES.Length; i++) {
             String _COLUMN_NAME = _LOOKUP_COLUMN_NAMES[i];
             if (objEventArgs.Data.Count > 1) {
-              Condition notCondition = objCondition.NewCondition();
-              notCondition.Expression(_COLUMN_NAME, lookup_data);
+              Condition orCondition = objCondition.NewCondition();
+              orCondition.Expression(_COLUMN_NAME, lookup_data);
             }
             else {
               objCondition.Expression(_COLUMN_NAME, lookup_data);
@@ -314,7 +314,7 @@ namespace Ixlelin.UserPanel {
         }
       }
       else {
-        Ixlelin.Entity.REASNTMEntity _Entity0 = (Ixlelin.Entity.REASNTMEntity)_Entities[0];
+        Ixlelin.Entity.REASNTMEntity _Entity0 = _Entities[0];
 
         _Entity.REASN_CODE = _Entity0.REASN_CODE;
         _Entity.REASN_NAME01 = _Entity0.REASN_NAME01;
@@ -504,7 +504,7 @@ namespace Ixlelin.UserPanel {
       return _Entity;
     }
 
-    public UID02138AE UserDefine(XEventArgs cMethod, UID02138AE _Entity) {
+    public UID02138AE UserDefine(XEventArgs objEventArgs, UID02138AE _Entity) {
       return _Entity;
     }
   }
