@@ -308,7 +308,6 @@ namespace Ixlelin.UserPanel
         {
             _UID02138AV.OnInit(objHttpContext);
             DbName = _UID02138AV.DbName;
-            DbName = _UID02138AV.DbName;
             ZZEventArgs = _UID02138AV.ZZEventArgs;
             ZZVIEW_STATUS_CODE = _UID02138AV.ZZVIEW_STATUS_CODE;
             _UID02138AM.ZZLOGON_ID = _UID02138AV.ZZLOGON_ID;
