@@ -302,7 +302,7 @@ namespace Ixlelin.UserPanel
             if (_DocsPermission.AccessRight(UID_CODE, ZZLOGON_ID, "SECURITY_CODE"))
             {
                 objREASNTM_USECURITY_CODE1.NEW_LINE = true;
-                objREASNTM_USECURITY_CODE1.Name = "Txt_REASNTM_USECURITY_CODE1";;
+                objREASNTM_USECURITY_CODE1.Name = "Txt_REASNTM_USECURITY_CODE1";
                 objREASNTM_USECURITY_CODE1.Caption = _Captions.Caption(UID_CODE, "lbl_USECURITY_CODE1");
                 oXForm.AuthObject(objREASNTM_USECURITY_CODE1);
                 objREASNTM_USECURITY_CODE2.Name = "Txt_REASNTM_USECURITY_CODE2";
@@ -364,7 +364,6 @@ namespace Ixlelin.UserPanel
             // screen it came from.
             objREASNTM_XUID_CODE.Text = "UID02138A";
             oXForm.AuthObject(objREASNTM_XUID_CODE);
-            string UserCaption = _Captions.Caption(UID_CODE, "lbl_XUID_CODE");
             // Dependencies are processed and attached after every control is added, so they can
             // refer to any field on the form.
             Depend.Process();
